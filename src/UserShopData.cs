@@ -1,0 +1,6 @@
+public class UserShopData
+{
+	public ShopMaster master;
+	public int haveNum;
+	public bool isNew;
+}

@@ -11,6 +11,15 @@ using System.Collections.Generic;
 /// </summary>
 public class AdManager : MonoBehaviour 
 {
+    /// <summary>
+    /// ShowInst's perCount for each place that calls it.
+    /// </summary>
+    public static class AdPattern
+    {
+        public const int settingPanelOpen = 2;
+        public const int settingPanelClose = 2;
+    }
+
     public GameObject nendBannerPrefab;
     public GameObject nendInstPrefab;
     public GameObject imobileBannerPrefab;

@@ -37,6 +37,8 @@ public abstract class GameTest : IDisposable
         UnityEngine.Random.InitState(1);
     }
 
+    protected void StopServer() { server.Stop(); }
+
     public void Dispose()
     {
         server.Stop();

@@ -52,7 +52,11 @@ namespace UnityEngine
         /// <summary>Forgets every object, queued call and logged line; the scenes stay registered.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToList()) go.destroyed = true;
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects = new List<GameObject>();
             coroutines = new List<Coroutine>();
             destroyQueue = new List<KeyValuePair<float, Object>>();

@@ -64,7 +64,9 @@ public class ServerTests : GameTest
         Assert.True(code.Success);
         Do("click 1");
         Object.FindObjectOfType<Player>().SetPlayerName("ポチ");
-        Do("click menu", "click data_get", "type Input 00000000", "click ok");
+        Do("click menu", "click data_get", "click cancel");
+        Assert.Null(GameObject.Find("DataTransferCodeInputPanel(Clone)"));
+        Do("click data_get", "type Input 00000000", "click ok");
         Assert.StartsWith("機種変更コードの入力に失敗しました。", DialogTitle());
         Do("click 1", "click menu", "click data_get", "type Input " + code.Groups[1].Value, "click ok");
         Assert.Equal("柴犬", Text("texts/name"));

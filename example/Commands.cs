@@ -33,6 +33,27 @@ public static class Commands
     {
         string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return true;
+        try
+        {
+            if (!Act(words)) return true;
+        }
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is NullReferenceException)
+        {
+            Console.WriteLine("cannot do that: " + line + " (commands: " + Help + ")");
+            return true;
+        }
+        if (words[0] == "quit")
+        {
+            PlayerPrefs.Save();
+            return false;
+        }
+        if (words[0] != "wait") Engine.Run(1f);
+        return !Engine.QuitRequested;
+    }
+
+    /// <summary>Does what a command says; false for the commands that take no game time.</summary>
+    static bool Act(string[] words)
+    {
         switch (words[0])
         {
             case "click":
@@ -53,23 +74,21 @@ public static class Commands
                 break;
             case "wait":
                 Engine.Run(Number(words[1]));
-                return !Engine.QuitRequested;
+                break;
             case "pause":
             case "resume":
                 Engine.Broadcast("OnApplicationPause", words[0] == "pause");
                 break;
             case "show":
                 foreach (string shown in Show()) Console.WriteLine(shown);
-                return true;
-            case "quit":
-                PlayerPrefs.Save();
                 return false;
+            case "quit":
+                break;
             default:
                 Console.WriteLine("commands: " + Help);
-                return true;
+                return false;
         }
-        Engine.Run(1f);
-        return !Engine.QuitRequested;
+        return true;
     }
 
     /// <summary>Every active Text and Button by path, in the scene's order.</summary>

@@ -90,7 +90,7 @@ namespace UnityEngine
     {
         public static Collider2D OverlapPoint(Vector2 point)
         {
-            return Engine.Active<BoxCollider2D>().FirstOrDefault(b => b.enabled && b.Contains(point));
+            return Engine.Active<BoxCollider2D>().FirstOrDefault(b => b.Contains(point));
         }
     }
 

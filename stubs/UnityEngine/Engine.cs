@@ -149,7 +149,7 @@ namespace UnityEngine
             bool active = go.activeInHierarchy;
             foreach (Component c in go.components.ToList())
             {
-                bool on = active && !c.destroyed && (!(c is Behaviour) || ((Behaviour)c).enabled);
+                bool on = active && !c.destroyed;
                 if (on && !c.live)
                 {
                     c.live = true;
@@ -232,7 +232,7 @@ namespace UnityEngine
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             Coroutine co = new Coroutine { owner = owner };
-            co.stack.Push(routine);
+            co.routine = routine;
             coroutines.Add(co);
             Step(co);
             return co;
@@ -245,27 +245,17 @@ namespace UnityEngine
 
         static bool IsReady(Coroutine co)
         {
-            if (co.waiting is WaitForSeconds) return Time.time >= co.resumeAt - 0.0001f;
-            if (co.waiting is Coroutine) return ((Coroutine)co.waiting).done;
-            return true;
+            return !(co.waiting is WaitForSeconds) || Time.time >= co.resumeAt - 0.0001f;
         }
 
         static void Step(Coroutine co)
         {
             co.frame = Time.frameCount;
-            while (co.stack.Count > 0)
-            {
-                IEnumerator top = co.stack.Peek();
-                bool more = false;
-                Catch(() => more = top.MoveNext());
-                if (!more) { co.stack.Pop(); continue; }
-                object y = top.Current;
-                if (y is IEnumerator) { co.stack.Push((IEnumerator)y); continue; }
-                co.waiting = y;
-                if (y is WaitForSeconds) co.resumeAt = Time.time + ((WaitForSeconds)y).seconds;
-                return;
-            }
-            co.done = true;
+            bool more = false;
+            Catch(() => more = co.routine.MoveNext());
+            co.done = !more;
+            co.waiting = more ? co.routine.Current : null;
+            if (co.waiting is WaitForSeconds) co.resumeAt = Time.time + ((WaitForSeconds)co.waiting).seconds;
         }
 
         /// <summary>The object's path of names; a name shared with a sibling gets its index, e.g. Row[2].</summary>

@@ -61,7 +61,6 @@ namespace UnityEngine
         internal bool isAsset, keep;
         bool active = true;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
         internal GameObject(string name, bool asset)
         {
@@ -141,20 +140,11 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value = null) { owner.SendMessage(methodName, value); }
     }
 
-    public class Behaviour : Component
-    {
-        bool isEnabled = true;
-        public bool enabled
-        {
-            get { return isEnabled; }
-            set { isEnabled = value; Engine.Refresh(owner); }
-        }
-    }
+    public class Behaviour : Component { }
 
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     }
 
     public class Transform : Component
@@ -165,7 +155,7 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         public Quaternion rotation = Quaternion.identity;
 
-        public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+        public Transform parent { get { return parentTransform; } }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
@@ -202,7 +192,7 @@ namespace UnityEngine
 
     public class Coroutine
     {
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal MonoBehaviour owner;
         internal object waiting;
         internal float resumeAt;

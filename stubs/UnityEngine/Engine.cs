@@ -88,7 +88,7 @@ namespace UnityEngine
             nextFrame = new List<Action>();
             foreach (Action a in calls) Catch(a);
 
-            List<Component> live = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).Where(c => c.live).ToList();
+            List<Component> live = LiveComponents();
             foreach (Component c in live)
                 if (c.live && !c.started) { c.started = true; Call(c, "Start"); }
             foreach (Component c in live)
@@ -117,9 +117,14 @@ namespace UnityEngine
         /// <summary>Sends a message to every active script, as the player does for OnApplicationPause.</summary>
         public static void Broadcast(string message, object value)
         {
-            foreach (GameObject go in objects.Where(o => o.activeInHierarchy).ToList())
-                foreach (Component c in go.components.ToList())
-                    if (c.live) Call(c, message, value);
+            foreach (Component c in LiveComponents())
+                if (c.live) Call(c, message, value);
+        }
+
+        /// <summary>The components that got OnEnable and no OnDisable since: those on active objects.</summary>
+        static List<Component> LiveComponents()
+        {
+            return objects.SelectMany(o => o.components).Where(c => c.live).ToList();
         }
 
         static void LoadPending()

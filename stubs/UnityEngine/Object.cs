@@ -17,6 +17,8 @@ namespace UnityEngine
 
         public virtual string name { get { return ownName; } set { ownName = value; } }
 
+        /// <summary>The object itself, or the object a component is on.</summary>
+        internal static GameObject OwnerOf(Object o) { return o as GameObject ?? ((Component)o).gameObject; }
         internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
         public static bool operator ==(Object a, Object b)
         {
@@ -33,7 +35,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             T copy = Prefabs.Clone(original);
-            GameObject go = copy as GameObject ?? (copy as Component).gameObject;
+            GameObject go = OwnerOf(copy);
             go.transform.position = position;
             go.transform.rotation = rotation;
             return copy;
@@ -41,8 +43,7 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t = 0f) { Engine.QueueDestroy(obj, t); }
         public static void DontDestroyOnLoad(Object obj)
         {
-            GameObject go = obj as GameObject ?? (obj as Component).gameObject;
-            go.transform.root.gameObject.keep = true;
+            OwnerOf(obj).transform.root.gameObject.keep = true;
         }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object FindObjectOfType(Type type)

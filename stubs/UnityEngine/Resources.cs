@@ -110,7 +110,7 @@ namespace UnityEngine
             if (typeof(Object).IsAssignableFrom(type))
             {
                 string path = v.GetString();
-                GameObject go = path.Contains("/") && Resources.Load(path) is GameObject ? (GameObject)Resources.Load(path) : Find(root, path);
+                GameObject go = (path.Contains("/") ? Resources.Load(path) as GameObject : null) ?? Find(root, path);
                 if (type == typeof(GameObject)) return go;
                 if (go == null) return Resources.Load(path);
                 return go.GetComponent(type);
@@ -153,7 +153,7 @@ namespace UnityEngine
         /// the copy, Awake held back until the copy is wired.</summary>
         internal static T Clone<T>(T original) where T : Object
         {
-            GameObject source = original as GameObject ?? (original as Component).gameObject;
+            GameObject source = Object.OwnerOf(original);
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = null;
             Engine.Build(() =>

@@ -105,7 +105,7 @@ public class TapJoyManager : MonoBehaviour {
             Tapjoy.Connect();
             isError = true;
         }
-        else if (placement.IsContentReady())
+        else if (placement != null && placement.IsContentReady())
         {
             // リクエスト準備完了
             placement.ShowContent();

@@ -68,7 +68,7 @@ public class AdTests : GameTest
     }
 
     [Fact]
-    public void TheOfferWallConnectsShowsAndCreditsEachBalanceIncreaseOnce()
+    public void TheOfferWallConnectsShowsCreditsEachBalanceIncreaseOnceAndShowsAgainAfterAReset()
     {
         NewGame();
         Tapjoy.StandInBalance = 50;
@@ -85,6 +85,9 @@ public class AdTests : GameTest
         Do("click " + TapjoyRow);
         Assert.Equal(80m, Points());
         Assert.Equal("30pt\n手に入れました！", Text("DefaultDialog(Clone)/Panel/Body"));
+        Do("click 1", "click ShopMenuPanel/Close", "click menu", "click reset", "click 1", "wait 2");
+        Do("click shop", "click " + TapjoyRow, "click " + TapjoyRow);
+        Assert.Equal(3, Engine.Logs.Count(l => l == "Tapjoy OfferWall shown"));
     }
 
     [Fact]

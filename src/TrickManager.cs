@@ -44,7 +44,7 @@ public class TrickManager : MonoBehaviour {
 		while(true) {
 			this.currentTrickId++;
 
-			if (this.IsAvailableTrickId (this.currentTrickId)) {
+			if (TrickMasterManager.Instance.IsExist (this.currentTrickId) && this.IsAvailableTrickId (this.currentTrickId)) {
 				break;
 			}
 

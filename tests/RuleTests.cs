@@ -104,12 +104,12 @@ public class RuleTests : GameTest
         TrickManager tricks = Object.FindObjectOfType<TrickManager>();
         tricks.SetTrickIdAvailable(3);
         string seen = string.Empty;
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < 5; i++)
         {
             tricks.ProgressCurrentTrickId();
             seen += tricks.GetCurrentTrickName() + " ";
         }
-        Assert.Equal("お手 おすわり ふせ お手 ", seen);
+        Assert.Equal("お手 おすわり ふせ お手 おすわり ", seen);
     }
 
     [Fact]

@@ -14,6 +14,7 @@ public class DefaultDialog : MonoBehaviour {
   
   
   private Action<int> buttonClickCallback;
+  private bool isClicked;
 
   /// <summary>
   /// Resources path, so the prefab must live under a Resources folder at Prefab/DefaultDialog.
@@ -67,6 +68,11 @@ public class DefaultDialog : MonoBehaviour {
   }
 
   public void OnButtonClick(int buttonNo = 0) {
+    // Only the first click counts, so a second tap during the closing tween does nothing.
+    if (isClicked) {
+      return;
+    }
+    isClicked = true;
     utScale.Play(PlayDirection.Reverse);
     // Waits for the closing tween before calling back and destroying, so the animation is seen;
     // the callback runs before Destroy.

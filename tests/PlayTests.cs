@@ -104,7 +104,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void EachShopTypeUnlocksItsThingAndShortPointsAreRefused()
+    public void EachShopTypeUnlocksItsThingOnceForADoubleTapAndShortPointsAreRefused()
     {
         NewGame();
         Do("click shop");
@@ -114,7 +114,11 @@ public class PlayTests : GameTest
         GameMoney.Set(1400);
         for (int row = 2; row < 8; row++)
         {
-            Do("click ShopMenuPanel/Scroll/Content/ScrollItemContainer(Clone)[" + row + "]", "click 1");
+            Do("click ShopMenuPanel/Scroll/Content/ScrollItemContainer(Clone)[" + row + "]");
+            Button ok = Commands.Find<Button>("1");
+            ok.Press();
+            ok.Press();
+            Do("wait 1");
             Assert.EndsWith("購入しました！", DialogTitle());
             Do("click 1");
             Assert.Equal("購入済み", Text("ShopMenuPanel/Scroll/Content/ScrollItemContainer(Clone)[" + row + "]/Sub"));

@@ -59,6 +59,7 @@ public class MaioManager : MonoBehaviour
             // The callback is kept until a close or failure event from Android, and each of those
             // calls it only once.
             showCallback = callback;
+            showResult = false;
 
             AndroidJavaClass jc = new AndroidJavaClass("maiounitysample.maiounitylibrary.MaioBridge");
             jc.CallStatic("show");
@@ -80,9 +81,9 @@ public class MaioManager : MonoBehaviour
     {
         Debug.Log("OnFinishedAdEventHandler has been called " + skippedstr);
 
-        // Once set, showResult is never reset here, so a later close reports true even if that ad
-        // never finished.
-        showResult = true;
+        // Only an ad that was not skipped counts; Show resets this, so a later close without a
+        // finish reports false.
+        showResult = !skippedstr.Equals("true", StringComparison.OrdinalIgnoreCase);
 
     }
     //AndroidからのCallback
@@ -106,6 +107,7 @@ public class MaioManager : MonoBehaviour
 
         if (showCallback != null)
         {
+            AudioManager.Instance.ResumeBgm();
             Dialog.ShowTitleDialog("動画再生中にエラーが発生しました");
 
             showCallback(false);

@@ -1,4 +1,5 @@
 using System.Linq;
+using maiounitysample.maiounitylibrary;
 using TapjoyUnity;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -57,13 +58,20 @@ public class AdTests : GameTest
     }
 
     [Fact]
-    public void MaioStandsInWhenUnityAdsHasNoVideoReady()
+    public void MaioStandsInWhenUnityAdsHasNoVideoReadyAndPaysNothingForAnUnfinishedOrSkippedAd()
     {
         NewGame();
         Advertisement.StandInReady = false;
         Do("click shop", "click " + VideoRow, "wait 5");
         Assert.True(Logged("maio video shown"));
         Assert.False(Logged("Unity Ads video shown"));
+        Assert.Equal(100m, Points());
+        Do("click VideoRewardResultDialog(Clone)/Panel/Close");
+        MaioBridge.StandInSkipped = null;
+        Do("click " + VideoRow, "wait 5");
+        MaioBridge.StandInSkipped = "true";
+        Do("click " + VideoRow, "wait 5");
+        Assert.Equal(3, Count("maio video shown"));
         Assert.Equal(100m, Points());
     }
 

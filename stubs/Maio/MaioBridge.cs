@@ -1,6 +1,7 @@
 // Stand-in for maio's Android bridge class, reached through AndroidJavaClass by its full name.
 // Ready after init; show answers on the next frame through SendMessage to the named object,
-// as the Android side would: finished, then closed. Nothing is paid or earned.
+// as the Android side would: finished (not skipped, unless a test's own call sets StandInSkipped),
+// then closed. Nothing is paid or earned.
 using UnityEngine;
 
 namespace maiounitysample.maiounitylibrary
@@ -8,6 +9,8 @@ namespace maiounitysample.maiounitylibrary
     public static class MaioBridge
     {
         static string receiver;
+        /// <summary>For tests only: what the finish event says of a skip, or null for none before the close.</summary>
+        public static string StandInSkipped = "false";
 
         public static void init(string mediaId, string gameObjectName)
         {
@@ -21,14 +24,19 @@ namespace maiounitysample.maiounitylibrary
         {
             Debug.Log("maio video shown");
             string name = receiver;
+            string skipped = StandInSkipped;
             Engine.Later(() =>
             {
                 GameObject target = GameObject.Find(name);
-                target.SendMessage("OnFinishedAdEventHandler", "false");
+                if (skipped != null) target.SendMessage("OnFinishedAdEventHandler", skipped);
                 target.SendMessage("OnClosedAdEventHandler", "zone");
             });
         }
 
-        internal static void Reset() { receiver = null; }
+        internal static void Reset()
+        {
+            receiver = null;
+            StandInSkipped = "false";
+        }
     }
 }

@@ -40,7 +40,8 @@ public class VideoRewardResultDialog : MonoBehaviour {
 		int count = 0;
 		int beforeIndex = 0;
 		// Thirty visible ticks at 0.1 s each, about 3 seconds. A repeat of the previous index is
-		// redrawn without counting or waiting, so no value shows twice in a row.
+		// redrawn without counting or waiting, so no value shows twice in a row, unless the table
+		// has only one row.
 		while (count < 30) {
 			AudioManager.Instance.PlaySe ("count", 1f, 1f);
 			this.textUtScale.Reset ();
@@ -49,9 +50,8 @@ public class VideoRewardResultDialog : MonoBehaviour {
 			this.textUtScale.duration = 0.1f;
 			this.textUtScale.easeType = EaseType.linear;
 			this.textUtScale.Play (PlayDirection.Forward);
-			// With only one master entry, every pick after the first repeats the previous index.
 			int randomIndex = UnityEngine.Random.Range (0, masterList.Count);
-			if (randomIndex == beforeIndex) {
+			if (randomIndex == beforeIndex && masterList.Count > 1) {
 				continue;
 			}
 			this.resultText.text = masterList [randomIndex].pt.ToString ();

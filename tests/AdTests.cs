@@ -12,7 +12,7 @@ public class AdTests : GameTest
     const string TapjoyRow = "ShopMenuPanel/Scroll/Content/ScrollItemContainer(Clone)[1]";
 
     [Fact]
-    public void TheShopVideoPaysTheForcedFirstResultThenAWeightedOneAndNothingWhenSkipped()
+    public void TheShopVideoPaysTheForcedFirstResultThenAWeightedOneEvenFromOneRowAndNothingWhenSkipped()
     {
         NewGame();
         Do("click shop", "click " + VideoRow, "wait 5");
@@ -23,6 +23,11 @@ public class AdTests : GameTest
         Assert.Equal(100m + decimal.Parse(second), Points());
         Do("click VideoRewardResultDialog(Clone)/Panel/Close");
         Assert.Equal(Points() + "pt", Text("ShopMenuPanel/Header/Sub"));
+        var rows = VideoRewardPointMasterManager.Instance.GetAll();
+        rows.RemoveRange(1, rows.Count - 1);
+        Do("click " + VideoRow, "wait 5");
+        Assert.Equal(rows[0].pt.ToString(), Text("VideoRewardResultDialog(Clone)/Panel/Result"));
+        Do("click VideoRewardResultDialog(Clone)/Panel/Close");
         decimal before = Points();
         Advertisement.StandInResult = ShowResult.Skipped;
         Do("click " + VideoRow);

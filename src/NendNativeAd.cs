@@ -42,6 +42,7 @@ public class NendNativeAd : MonoBehaviour {
 
             if (hideTimer >= hideSec)
             {
+                viewObj.SetActive(false);
                 isShowing = false;
                 hideTimer = 0f;
                 // After hideSec seconds on screen the ad is hidden, and a reload is scheduled
@@ -69,6 +70,8 @@ public class NendNativeAd : MonoBehaviour {
                     nendAdNative.LoadAd();
                     reloadCount += 1;
                 }
+                // Scheduled again, so a load that brings no ad is tried once more.
+                reloadTimer = reloadSec;
             }
         }
 	}

@@ -104,12 +104,19 @@ public class AdTests : GameTest
     }
 
     [Fact]
-    public void ANativeAdRevealsItsTitleAndCutsItShort()
+    public void ANativeAdRevealsItsTitleCutsItShortAndHidesAfterItsTime()
     {
         Commands.Start();
+        NendNativeAd ad = Object.FindObjectOfType<NendNativeAd>();
+        ad.isTimerHide = true;
+        ad.hideSec = 5f;
         Do("wait 1");
         Assert.Equal("【PR】ne", Text("NendNativeAd/view/title"));
         Do("wait 1");
         Assert.Equal("【PR】nend n…", Text("NendNativeAd/view/title"));
+        Do("wait 5");
+        Assert.Null(Text("NendNativeAd/view/title"));
+        Do("wait 30");
+        Assert.NotNull(Text("NendNativeAd/view/title"));
     }
 }

@@ -260,13 +260,17 @@ public class AdManager : MonoBehaviour
     public void ShowInst(int perCount = 1, float delay=0f)
     {
         // The counter keeps rising on every call until an ad fires: with perCount 3, the third
-        // call shows one. It is reset only inside the delayed callback, so calls made during the
-        // delay still count.
+        // call shows one. It is reset when the show is queued, so calls made during the delay
+        // count toward the next one.
         interstitialShowCount++;
 
         if (interstitialShowCount >= perCount)
         {
             Debug.Log("ShowInst:" + adTypeData.inst_type);
+
+            // The reset happens even when the chosen interstitial component is null and
+            // nothing was shown.
+            interstitialShowCount = 0;
 
             InstantTimer.Instance.Wait(delay, () =>
             {
@@ -294,10 +298,6 @@ public class AdManager : MonoBehaviour
                         }
                         break;
                 }
-
-                // The reset happens even when the chosen interstitial component is null and
-                // nothing was shown.
-                interstitialShowCount = 0;
             });
         }
 
@@ -382,7 +382,17 @@ public class AdManager : MonoBehaviour
         // データの受信に成功した場合
         if (www.error == null && IsJson(www.text) && www.text != "[]")
         {
-            AdTypeData data = LitJson.JsonMapper.ToObject<AdTypeData>(www.text);
+            AdTypeData data;
+            try
+            {
+                data = LitJson.JsonMapper.ToObject<AdTypeData>(www.text);
+            }
+            catch (Exception e)
+            {
+                // A reply that does not read as ad types counts as none.
+                Debug.Log(e.Message);
+                data = new AdTypeData();
+            }
 
             callback(data);
         }

@@ -106,7 +106,17 @@ public class ServerNotice : MonoBehaviour
         yield return www;
         if (www.error == null && IsJson(www.text))
         {
-            serverNoticeData[] dataList = JsonMapper.ToObject<serverNoticeData[]>(www.text);
+            serverNoticeData[] dataList;
+            try
+            {
+                dataList = JsonMapper.ToObject<serverNoticeData[]>(www.text);
+            }
+            catch (System.Exception e)
+            {
+                // A reply that is not a list of notices counts as none.
+                Debug.Log(e.Message);
+                dataList = new serverNoticeData[0];
+            }
             callback(dataList);
         }
         else

@@ -123,10 +123,11 @@ public class FoodManager : MonoBehaviour {
     int savedHungryParam = this._getSavedHungryParam();
     int hungryParam = savedHungryParam - (int)(passedSec / this._getDeathHungrySeconds() * 100);
     hungryParam = Mathf.Max(hungryParam, 0);
-    // Saving restamps the time, so each decay counts only from the last change; unchanged values
-    // keep the old stamp so partial progress builds up.
+    // Saving restamps the time, keeping the part of a point already passed, so each decay counts
+    // from the last change; unchanged values keep the old stamp so partial progress builds up.
     if (hungryParam != savedHungryParam) {
       this._setSavedHungryParam(hungryParam);
+      TimeManager.updateLastSaveDate(this.lastHungryParamUpdateDateSaveKey, passedSec % (this._getDeathHungrySeconds() / 100));
     }
     return hungryParam;
   }

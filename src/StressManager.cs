@@ -86,9 +86,11 @@ public class StressManager : MonoBehaviour {
 		nowParam = (int)Mathf.Clamp ((float)nowParam, 0, 100);
 
 		// Saving only on change keeps the timestamp put, so partial progress toward the next
-		// percent isn't lost on every read.
+		// percent isn't lost on every read; on a change the part of a percent already passed is
+		// kept in the new stamp.
 		if (nowParam != saveParam) {
 			this._setSavedStressParam (nowParam);
+			TimeManager.updateLastSaveDate (this.lastStressParamUpdateDateSaveKey, passedSec % (this._getDeathStressSeconds () / 100));
 		}
 		return nowParam;
 	}

@@ -7,9 +7,10 @@ using UnityEngine;
 /// </summary>
 public static class TimeManager
 {
-	public static void updateLastSaveDate(string key)
+	/// <summary>Stamps now, less the passedSec seconds that already count toward the next step.</summary>
+	public static void updateLastSaveDate(string key, double passedSec = 0)
 	{
-		PlayerPrefs.SetString(key, DateTime.UtcNow.ToString("o"));
+		PlayerPrefs.SetString(key, DateTime.UtcNow.AddSeconds(-passedSec).ToString("o"));
 		PlayerPrefs.Save();
 	}
 

@@ -32,6 +32,8 @@ public class AdmobBanner : MonoBehaviour
 
         AdRequest request = requestBuilder.Build();
         bannerView.LoadAd(request);
+        // It counts as showing from the request, so a Hide before the load ends still hides it.
+        isBannerShowing = true;
 
         // The handler is added after LoadAd, so a load that completes synchronously would not mark
         // the banner as showing.

@@ -25,6 +25,7 @@ public class AdmobInterstitial : MonoBehaviour {
         // that has not loaded yet.
         if (!interstitial.IsLoaded())
         {
+            interstitial.Destroy();
             RequestInterstitial();
         }
 

@@ -141,9 +141,8 @@ public class IMobileNativeAd : MonoBehaviour
 
         AdTitle.text = string.Empty;
 
-        // An empty title never reaches the break at the length check, so Substring(0, 1) throws on
-        // the first tick.
-        while (true)
+        // An empty title is left empty.
+        while (allText.Length > 0)
         {
             timer += Time.deltaTime;
 

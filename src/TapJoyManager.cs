@@ -32,6 +32,7 @@ public class TapJoyManager : MonoBehaviour {
     void OnDisable () 
     {
         Tapjoy.OnConnectSuccess -= HandleConnectSuccess;
+        TJPlacement.OnContentShow -= HandleContentShow;
         TJPlacement.OnContentDismiss -= HandleContentDismiss;
         Tapjoy.OnGetCurrencyBalanceResponse -= HandleGetCurrencyBalanceResponse;
         Tapjoy.OnEarnedCurrency -= HandleEarnedCurrency;

@@ -35,8 +35,7 @@ public class AdmobBanner : MonoBehaviour
         // It counts as showing from the request, so a Hide before the load ends still hides it.
         isBannerShowing = true;
 
-        // The handler is added after LoadAd, so a load that completes synchronously would not mark
-        // the banner as showing.
+        // The handler is added after LoadAd, so a load that completes synchronously never calls it.
         bannerView.OnAdLoaded += AdShowed;
 
     }

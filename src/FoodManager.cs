@@ -101,14 +101,14 @@ public class FoodManager : MonoBehaviour {
   private int _getSavedHungryParam() {
     return PlayerPrefs.GetInt(hungryParamSaveKey, 70);
   }
-  private void _setSavedHungryParam(int num) {
+  private void _setSavedHungryParam(int num, double carriedSec = 0) {
     // Stored hunger always stays in 0..100, and every write also restamps the update time.
     num = (int)Mathf.Clamp(num, 0, 100);
     PlayerPrefs.SetInt(hungryParamSaveKey, num);
-    this._updateLastHungryParamUpdateDateString();
+    this._updateLastHungryParamUpdateDateString(carriedSec);
   }
-  private void _updateLastHungryParamUpdateDateString() {
-    TimeManager.updateLastSaveDate(this.lastHungryParamUpdateDateSaveKey);
+  private void _updateLastHungryParamUpdateDateString(double carriedSec) {
+    TimeManager.updateLastSaveDate(this.lastHungryParamUpdateDateSaveKey, carriedSec);
   }
   private double _getPassedSecFromLastHungryParamUpdateDate() {
     return TimeManager.getPassedSecFromLastSaveDate(this.lastHungryParamUpdateDateSaveKey);
@@ -126,8 +126,7 @@ public class FoodManager : MonoBehaviour {
     // Saving restamps the time, keeping the part of a point already passed, so each decay counts
     // from the last change; unchanged values keep the old stamp so partial progress builds up.
     if (hungryParam != savedHungryParam) {
-      this._setSavedHungryParam(hungryParam);
-      TimeManager.updateLastSaveDate(this.lastHungryParamUpdateDateSaveKey, passedSec % (this._getDeathHungrySeconds() / 100));
+      this._setSavedHungryParam(hungryParam, passedSec % (this._getDeathHungrySeconds() / 100));
     }
     return hungryParam;
   }

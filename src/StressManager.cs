@@ -60,16 +60,16 @@ public class StressManager : MonoBehaviour {
 	int _getSavedStressParam(){
 		return PlayerPrefs.GetInt (this.stressParamSaveKey, 30); //初期30%
 	}
-	void _setSavedStressParam (int num){
-		// Every save also stamps the update time, which resets the baseline for elapsed-time
-		// growth.
+	void _setSavedStressParam (int num, double carriedSec = 0){
+		// Every save also stamps the update time, less carriedSec already passed toward the next
+		// percent, which resets the baseline for elapsed-time growth.
 		num = (int)Mathf.Clamp ((float)num, 0, 100);
 		PlayerPrefs.SetInt (this.stressParamSaveKey, num);
-		this._updateLastStressParamUpdateDateString ();
+		this._updateLastStressParamUpdateDateString (carriedSec);
 	}
 
-	void _updateLastStressParamUpdateDateString(){
-		TimeManager.updateLastSaveDate (this.lastStressParamUpdateDateSaveKey);
+	void _updateLastStressParamUpdateDateString(double carriedSec){
+		TimeManager.updateLastSaveDate (this.lastStressParamUpdateDateSaveKey, carriedSec);
 	}
 
 	double _getPassedSecFromLastStressParamUpdateDate(){
@@ -89,8 +89,7 @@ public class StressManager : MonoBehaviour {
 		// percent isn't lost on every read; on a change the part of a percent already passed is
 		// kept in the new stamp.
 		if (nowParam != saveParam) {
-			this._setSavedStressParam (nowParam);
-			TimeManager.updateLastSaveDate (this.lastStressParamUpdateDateSaveKey, passedSec % (this._getDeathStressSeconds () / 100));
+			this._setSavedStressParam (nowParam, passedSec % (this._getDeathStressSeconds () / 100));
 		}
 		return nowParam;
 	}

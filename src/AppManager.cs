@@ -153,7 +153,7 @@ public class AppManager : MonoBehaviour
         foodManager.Initialize ();
         FindObjectOfType<WalkManager>().ResetLastWalkData();
         // 初期プレイヤー名
-        playerClass.SetPlayerName ("柴犬");
+        playerClass.SetPlayerName (Define.DEFAULA_PLAYE_NAME);
     }
 
     void ShowNewDialog () {
@@ -198,7 +198,7 @@ public class AppManager : MonoBehaviour
             return false;
         }
 
-        Dialog.ShowSelectDialog("遊んでくれてありがとうございます！",  "もしこのアプリを気に入ったら、レビューを書いて応援していただけませんか？\n1分で終わります！", "応援する","断る",
+        Dialog.ShowSelectDialog(Define.REVIEW_DIALOG_TITLE, Define.REVIEW_DIALOG_BODY, Define.REVIEW_DIALOG_SELECT_TEXT_1, Define.REVIEW_DIALOG_SELECT_TEXT_2,
             (bool result) => {
                 PlayerPrefs.SetInt (reviewFlagName, 1);
                 if (result){

@@ -84,7 +84,7 @@ public class DataTransferManager : MonoBehaviour {
         // Only the name is applied here; the rest of the game state is picked up when the scene
         // reloads below.
         GameObject.FindObjectOfType<Player>().SetPlayerName(result.name);
-        DialogManager.Instance.SetLabel("OK", "キャンセル", "閉じる");
+        DialogManager.Instance.SetLabel(Define.NORMAL_DIALOG_SELECT_TEXT_1, Define.NORMAL_DIALOG_SELECT_TEXT_2, Define.NORMAL_DIALOG_SELECT_TEXT_3);
         DialogManager.Instance.ShowSubmitDialog(isLangJa ? "機種変更コードの入力に成功しました。データを復元します。" : "Your data was successfully restored.", (dialogResult) => {
           // Reloading the current scene makes every manager re-read its saved values; it runs
           // whichever button closes the dialog.

@@ -101,7 +101,7 @@ public class ServerNotice : MonoBehaviour
     private IEnumerator GetJson(System.Action<serverNoticeData[]> callback)
     {
 	    //バージョンごとの告知URL
-        string serverNoticeUrl = "http://notice.example/?appid=shibainu&osname=android&version=2.2";
+        string serverNoticeUrl = Define.SERVER_NOTICE_URL;
         WWW www = new WWW(serverNoticeUrl);
         yield return www;
         if (www.error == null && IsJson(www.text))

@@ -14,10 +14,9 @@ public class WalkManager : MonoBehaviour {
 	private const string LAST_WALK_DATE_SAVE_KEY = "LAST_WALK_DATE_SAVE_KEY";
 	private const string WALK_CONTINUE_VIDEO_COUNT_SAVE_KEY = "WALK_CONTINUE_VIDEO_COUNT_SAVE_KEY";
 	/// <summary>
-	/// 43200 seconds, so two walks a day at most; the reset dialog text and the "12 hours" return
-	/// label assume this value.
+	/// 43200 seconds, so two walks a day at most; the reset dialog text assumes this value.
 	/// </summary>
-	private const double WALK_ENABLE_INTERVAL_SEC = 12 * 60 * 60;
+	private const double WALK_ENABLE_INTERVAL_SEC = Define.WALK_INTERVAL_HOUR * 60 * 60;
 	private const string AVAILABLE_WALK_ID_SAVE_KEY = "AVAILABLE_WALK_ID_SAVE_KEY";
 	public GameObject walkButtonRemainTextPanel;
 	public Text walkButtonRemainText;
@@ -235,16 +234,16 @@ public class WalkManager : MonoBehaviour {
 			// A count of one right after adding means the item is new, which earns 100 pt; repeats
 			// earn 30 and a walk with no find earns 10.
 			if (itemHaveNum == 1) {
-				gettedPt = 100;
+				gettedPt = Define.ITEM_NEW_FIND_REWARD;
 			} else {
-				gettedPt = 30;
+				gettedPt = Define.ITEM_NORMAL_FIND_REWARD;
 			}
 			GameMoney.Add(gettedPt);
 			ShowItemFindDialog(itemMaster, itemHaveNum, gettedPt, () => { 
 				callback();
 			});
 		} else {
-			gettedPt = 10;
+			gettedPt = Define.WALK_NORMAL_END_REWARD;
 			GameMoney.Add(gettedPt);
 			ShowNormalResultDialog(gettedPt, () => {
 				callback();
@@ -336,7 +335,7 @@ public class WalkManager : MonoBehaviour {
 				string message = player.GetPlayerName() + "はもう少しさんぽを\n続けたがっているようです。";
 
 				dataList.Add("動画を見てさんぽを続ける");
-				dataList.Add("帰る\n（次に行けるのは" + 12 + "時間後です）");
+				dataList.Add("帰る\n（次に行けるのは" + Define.WALK_INTERVAL_HOUR + "時間後です）");
 				menuDialog.SetData(message, dataList, true);
 				// The close button is hidden so the player must choose one of the two options.
 				menuDialog.closeButton.gameObject.SetActive(false);

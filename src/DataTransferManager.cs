@@ -65,7 +65,7 @@ public class DataTransferManager : MonoBehaviour {
   public void StartGetData() {
     // The panel is parented with worldPositionStays false so it takes the canvas layout, not its
     // prefab world position.
-    GameObject codePanel = GameObject.Instantiate(codeInputPanelPrefab) as GameObject;
+    GameObject codePanel = GameObject.Instantiate(codeInputPanelPrefab);
     codePanel.transform.SetParent(parentCanvas.transform, false);
   }
   /// <summary>

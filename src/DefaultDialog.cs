@@ -24,7 +24,7 @@ public class DefaultDialog : MonoBehaviour {
 
   public static DefaultDialog createInstance() {
     GameObject prefab = (GameObject)Resources.Load(prefabPath);
-    GameObject obj = (GameObject)Instantiate(prefab);
+    GameObject obj = Instantiate(prefab);
     return obj.GetComponent<DefaultDialog>();
   }
 
@@ -53,7 +53,7 @@ public class DefaultDialog : MonoBehaviour {
         button.GetComponentInChildren<Text>().text = buttonTitleList[listIndex];
         // The number is stored in the name and parsed back on click, so renaming a button changes
         // what the callback receives.
-        button.name = (buttonNo).ToString();
+        button.name = buttonNo.ToString();
         button.GetComponent<Button>().onClick.AddListener(() => {
           OnButtonClick(int.Parse(button.name));
         });

@@ -48,7 +48,7 @@ public class FoodManager : MonoBehaviour {
 
   public void PostFood() {
     Vector2 pos = new Vector2 (Random.Range(-2.7f, 2.7f), 6);
-    GameObject foodObj = Instantiate (foodPrefab, pos, transform.rotation) as GameObject;
+    GameObject foodObj = Instantiate (foodPrefab, pos, transform.rotation);
     iTween.MoveTo (foodObj, iTween.Hash (
       "y", Random.Range(-3.4f, 2.4f),
       "easeType", "easeOutBounce",
@@ -103,7 +103,7 @@ public class FoodManager : MonoBehaviour {
   }
   private void _setSavedHungryParam(int num, double carriedSec = 0) {
     // Stored hunger always stays in 0..100, and every write also restamps the update time.
-    num = (int)Mathf.Clamp(num, 0, 100);
+    num = Mathf.Clamp(num, 0, 100);
     PlayerPrefs.SetInt(hungryParamSaveKey, num);
     this._updateLastHungryParamUpdateDateString(carriedSec);
   }

@@ -119,7 +119,7 @@ public class IMobileNativeAd : MonoBehaviour
         {
             adImageUtScale.Reset();
             adImageUtScale.duration = 0.7f;
-            adImageUtScale.@from = new Vector3(0f, 0f, 0f);
+            adImageUtScale.from = new Vector3(0f, 0f, 0f);
             adImageUtScale.to = new Vector3(1f, 1f, 1f);
             adImageUtScale.easeType = EaseType.easeOutBounce;
             adImageUtScale.Play(PlayDirection.Forward);

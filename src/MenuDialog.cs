@@ -20,8 +20,8 @@ public class MenuDialog : MonoBehaviour
     public static MenuDialog createInstance()
     {
         GameObject prefab = Resources.Load(prefabPath) as GameObject;
-        GameObject gameObject = Instantiate(prefab) as GameObject;
-        return gameObject.GetComponent<MenuDialog>();
+        GameObject obj = Instantiate(prefab);
+        return obj.GetComponent<MenuDialog>();
     }
     
     public void SetData(string title, List<string> buttonTitleList, bool isCanClose = true)
@@ -37,7 +37,7 @@ public class MenuDialog : MonoBehaviour
         int i = 1;
         foreach(string buttonTitle in buttonTitleList)
         {
-            GameObject button = Instantiate (buttonPrefab) as GameObject;
+            GameObject button = Instantiate (buttonPrefab);
             button.GetComponent<Transform>().position = new Vector2(0, y);
             button.transform.SetParent (buttonParentObj.transform, false);
             button.GetComponentInChildren<Text> ().text = buttonTitle;

@@ -80,7 +80,7 @@ public class ShopManager : MonoBehaviour
 
 			// Row order must match creation order: video at 0, then Tapjoy, then masters. Changing
 			// the creation order above without changing these tests attaches the wrong callbacks.
-			if (itemIndex == 0 && otherPresent != false) {
+			if (itemIndex == 0 && otherPresent) {
 				container.mainText.text = "<size=25>★動画を見てポイントゲット！</size>\n15〜1000pt獲得";
 				container.subText.text = "再生";
 				container.newImageObj.SetActive (false);
@@ -139,7 +139,7 @@ public class ShopManager : MonoBehaviour
 					GameMoney.Add (resultPt);
 
 					//リザルトダイアログ表示
-					var dialogObj = Instantiate (this.videoRewardResultDialogPrefab) as GameObject;
+					var dialogObj = Instantiate (this.videoRewardResultDialogPrefab);
 					var dialog = dialogObj.GetComponent<VideoRewardResultDialog> ();
 					dialog.Show (master, delegate {
 						// The panel is rebuilt after the dialog closes so the new point total and

@@ -63,7 +63,7 @@ public class StressManager : MonoBehaviour {
 	void _setSavedStressParam (int num, double carriedSec = 0){
 		// Every save also stamps the update time, less carriedSec already passed toward the next
 		// percent, which resets the baseline for elapsed-time growth.
-		num = (int)Mathf.Clamp ((float)num, 0, 100);
+		num = Mathf.Clamp (num, 0, 100);
 		PlayerPrefs.SetInt (this.stressParamSaveKey, num);
 		this._updateLastStressParamUpdateDateString (carriedSec);
 	}
@@ -83,7 +83,7 @@ public class StressManager : MonoBehaviour {
 		// One percent is 6048 seconds, so 1 day (86400 s) adds 14%. Truncation keeps partial
 		// percents from being added.
 		int nowParam = saveParam + (int)((passedSec / this._getDeathStressSeconds ()) * 100);
-		nowParam = (int)Mathf.Clamp ((float)nowParam, 0, 100);
+		nowParam = Mathf.Clamp (nowParam, 0, 100);
 
 		// Saving only on change keeps the timestamp put, so partial progress toward the next
 		// percent isn't lost on every read; on a change the part of a percent already passed is

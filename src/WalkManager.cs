@@ -259,7 +259,7 @@ public class WalkManager : MonoBehaviour {
 		string dialogBody = string.Empty;
 		dialogBody += "【" + itemMaster.name + "】\n";
 		// rarity gives the star count; zero yields an empty string.
-		dialogBody += "レア度:" + new string('★', (int)itemMaster.rarity) + "\n";
+		dialogBody += "レア度:" + new string('★', itemMaster.rarity) + "\n";
 		if (haveNum == 1) {
 			dialogBody +=  "（新発見!!）";
 		} else {

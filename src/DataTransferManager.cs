@@ -102,8 +102,7 @@ public class DataTransferManager : MonoBehaviour {
   private IEnumerator GetJson(string url, Action<string> callback) {
     // Fetches the url and calls back exactly once: with the body on success, or with an empty
     // string on error.
-    string serverNoticeUrl = url;
-    WWW www = new WWW(serverNoticeUrl);
+    WWW www = new WWW(url);
     yield return www;
     // 正常取得
     if (www.error == null && IsJson(www.text)) {

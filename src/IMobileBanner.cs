@@ -21,11 +21,7 @@ public class IMobileBanner : MonoBehaviour
         bool flag = false;
 
         // Whatever ids held is replaced by the Android ids set in the inspector.
-        ids = new IMobileAdIds();
-
         ids =AnIMobileAdIds;
-
-        flag = false;
 
         IMobileSdkAdsUnityPlugin.registerInline(
             "YOUR_IMOBILE_PUBLISHER_ID",

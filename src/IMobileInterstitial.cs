@@ -11,8 +11,6 @@ public class IMobileInterstitial : MonoBehaviour {
 
     void Start()
     {
-        ids = new IMobileAdIds();
-
         ids = AnIMobileAdIds;
         IMobileSdkAdsUnityPlugin.registerFullScreen(
             "YOUR_IMOBILE_PUBLISHER_ID",

@@ -65,8 +65,6 @@ public class IMobileNativeAd : MonoBehaviour
     {
         isInit = true;
 
-        ids = new IMobileAdIds();
-
         ids = AnIMobileAdIds;
 
         IMobileSdkAdsUnityPlugin.registerInline(

@@ -17,10 +17,8 @@ public class NendInterstitial : MonoBehaviour {
     void Start()
     {
 
-        NendAdIds  ids =new NendAdIds();
-
-          // Only the Android ids are used; the new NendAdIds made above is discarded.
-          ids =AnNendIds;
+        // Only the Android ids are used.
+        NendAdIds ids = AnNendIds;
 
         NendAdInterstitial.Instance.Load(ids.API_KEY, ids.SPOT_ID);
     }

@@ -253,9 +253,8 @@ public class WalkManager : MonoBehaviour {
 
 	private void ShowItemFindDialog(ItemMaster itemMaster, int haveNum, int getPt, Action callback) {
 		// The particle lives until the second dialog closes and is destroyed there.
-		GameObject startParticle = GameObject.Instantiate(starParticlePrefab);
+		GameObject starParticle = GameObject.Instantiate(starParticlePrefab);
 		string dialogTitle = player.GetPlayerName() + "が\nおとし物を見つけたようです！";
-		string dialogIconName = string.Empty;
 		string dialogBody = string.Empty;
 		dialogBody += "【" + itemMaster.name + "】\n";
 		// rarity gives the star count; zero yields an empty string.
@@ -281,7 +280,7 @@ public class WalkManager : MonoBehaviour {
 					dialogTitle,
 					dialogBody,
 					(result2)=>{
-						Destroy(startParticle);
+						Destroy(starParticle);
 						callback();
 					}
 				);

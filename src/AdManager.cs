@@ -372,9 +372,9 @@ public class AdManager : MonoBehaviour
     IEnumerator GetJson(Action<AdTypeData> callback)
     {
 
-        string serverNoticeUrl = "http://notice.example/adType_index?appid=YOUR_APP_ID&osname=android&version=2.2";
+        string adTypeUrl = "http://notice.example/adType_index?appid=YOUR_APP_ID&osname=android&version=2.2";
 
-        WWW www = new WWW(serverNoticeUrl);
+        WWW www = new WWW(adTypeUrl);
 
         // データが受信されるまで待機する
         yield return www;

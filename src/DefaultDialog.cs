@@ -40,25 +40,23 @@ public class DefaultDialog : MonoBehaviour {
     if (body == string.Empty) {
       bodyText.gameObject.SetActive(false);
     }
-    {
-      // Buttons are created from the last title to the first, so the first title ends up last
-      // among the siblings.
-      for (int i = 0; i < buttonTitleList.Count; i++) {
-        var listIndex = buttonTitleList.Count - i - 1;
-        // Button numbers are 1-based list positions. With 3 titles, the first button created shows
-        // titles[2] and is named "3".
-        var buttonNo = buttonTitleList.Count - i;
-        GameObject button = Instantiate(buttonPrefab);
-        button.transform.SetParent(buttonParentObj.transform, false);
-        button.GetComponentInChildren<Text>().text = buttonTitleList[listIndex];
-        // The number is stored in the name and parsed back on click, so renaming a button changes
-        // what the callback receives.
-        button.name = buttonNo.ToString();
-        button.GetComponent<Button>().onClick.AddListener(() => {
-          OnButtonClick(int.Parse(button.name));
-        });
-        buttonObjList.Add(button);
-      }
+    // Buttons are created from the last title to the first, so the first title ends up last
+    // among the siblings.
+    for (int i = 0; i < buttonTitleList.Count; i++) {
+      var listIndex = buttonTitleList.Count - i - 1;
+      // Button numbers are 1-based list positions. With 3 titles, the first button created shows
+      // titles[2] and is named "3".
+      var buttonNo = buttonTitleList.Count - i;
+      GameObject button = Instantiate(buttonPrefab);
+      button.transform.SetParent(buttonParentObj.transform, false);
+      button.GetComponentInChildren<Text>().text = buttonTitleList[listIndex];
+      // The number is stored in the name and parsed back on click, so renaming a button changes
+      // what the callback receives.
+      button.name = buttonNo.ToString();
+      button.GetComponent<Button>().onClick.AddListener(() => {
+        OnButtonClick(int.Parse(button.name));
+      });
+      buttonObjList.Add(button);
     }
   }
 

@@ -41,7 +41,7 @@ public class MaioManager : MonoBehaviour
         jc.CallStatic("init", maioId, this.gameObject.name);
     }
 
-    //v動画広告が視聴可能か確認
+    //動画広告が視聴可能か確認
     public bool IsReady()
     {
         AndroidJavaClass jc = new AndroidJavaClass("maiounitysample.maiounitylibrary.MaioBridge");

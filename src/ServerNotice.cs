@@ -128,7 +128,7 @@ public class ServerNotice : MonoBehaviour
     }
 
     /// <summary>
-    /// //JSONが取れてるかを判定
+    /// JSONが取れてるかを判定
     /// </summary>
     private bool IsJson(string input)
     {

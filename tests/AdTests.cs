@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-/// <summary>The jobs that go through the ad, video and offer-wall stand-ins.</summary>
+/// <summary>What the game does through the ad, video and offer-wall stand-ins.</summary>
 public class AdTests : GameTest
 {
     const string VideoRow = "ShopMenuPanel/Scroll/Content/ScrollItemContainer(Clone)[0]";

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The jobs of the game, played through the example's scene and commands.</summary>
+/// <summary>The game, played through the example's scene and commands.</summary>
 public class PlayTests : GameTest
 {
     [Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules that the jobs rest on: points, master tables, time, rewards and unlocks.</summary>
+/// <summary>The rules that the game rests on: points, master tables, time, rewards and unlocks.</summary>
 public class RuleTests : GameTest
 {
     [Fact]

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The jobs that go through the notice-server stand-in.</summary>
+/// <summary>What the game does through the notice-server stand-in.</summary>
 public class ServerTests : GameTest
 {
     [Fact]

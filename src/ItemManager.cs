@@ -194,20 +194,20 @@ public class ItemManager : MonoBehaviour
     /// <returns></returns>
     public float GetItemCompPercent()
     {
-        int a = 0;
+        int complNum = 0;
         
         foreach (ItemMaster im in ItemMasterManager.Instance.GetAll())
         {
             if (GetItemHaveNum(im.itemId) > 0)
             {
-                a++;
+                complNum++;
             }
         }
         
         // Percentage of all master items found at least once, e.g. 12 of 40 found gives 30.0. An
         // empty master list divides by zero and yields NaN rather than throwing, because the
         // division is float.
-        return (float)a / ItemMasterManager.Instance.GetAll().Count * 100f;
+        return (float)complNum / ItemMasterManager.Instance.GetAll().Count * 100f;
     }
     
     public int GetItemHaveNum(int itemId)

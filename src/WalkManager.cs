@@ -83,8 +83,8 @@ public class WalkManager : MonoBehaviour {
 	private string GetRemainTimeDispText(double sec) {
 		// Truncates to whole seconds, then formats as h:mm:ss; e.g. 3725 gives "1:02:05". Hours
 		// are not wrapped, so 43200 shows "12:00:00".
-		int temp = (int)sec;
-		return (temp / 60 / 60).ToString() + ":" + (temp % (60*60) / 60).ToString("D2") + ":" + (temp % 60).ToString("D2");
+		int wholeSec = (int)sec;
+		return (wholeSec / 60 / 60).ToString() + ":" + (wholeSec % (60*60) / 60).ToString("D2") + ":" + (wholeSec % 60).ToString("D2");
 	}
 
 	public void OnWalkButtonClick() {
